@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using Xunit;
 
 namespace SpaceAdventure.Tests
@@ -81,6 +82,7 @@ namespace SpaceAdventure.Tests
         public void Start_ShowsMenuAndWritesDefaultHighScores()
         {
             Assert.Equal(0, Get("estado"));
+            Assert.Equal(MediaState.Stopped, MediaPlayer.State);
             Assert.Equal(new[] { "Neil", "Shawn", "Mark", "Cindy", "Sam" }, Table().PlayerName);
             Assert.Equal(new int[5], Table().Score);
         }
@@ -108,10 +110,11 @@ namespace SpaceAdventure.Tests
         }
 
         [Fact]
-        public void NamePrompt_TypesBackspacesAndControlStartsPlay()
+        public void NamePrompt_PlaysSongTypesBackspacesAndControlStartsPlay()
         {
             Press(Keys.Enter);
             Assert.Equal(5, Get("estado"));
+            Assert.Equal(MediaState.Playing, MediaPlayer.State);
             Press(Keys.A, Keys.B, Keys.Back, Keys.C);
             Assert.Equal("AC", Get("NombreJugador"));
             Press(Keys.RightControl);
