@@ -104,7 +104,7 @@ namespace SpaceAdventure.Tests
         [Fact]
         public void Menu_SalirEndsTheGame()
         {
-            Press(Keys.Down, Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
+            Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter);
             Frames(2);
             Assert.True(salio);
         }
