@@ -159,7 +159,7 @@ namespace SpaceAdventure
         Vector2 PosicionTitulo = new Vector2(100, 10);
         Vector2 nivPos = new Vector2(700, 5);
 
-        int i = 0;
+        int puntuacionGuardada = 0;
 
         string[] instrucciones = new string[9]{"A bordo de la nave Estrella-wing debes cruzar el espacio.",
         "Pero espera, Acabas de entrar en una zona de meteoritos!!",
@@ -322,10 +322,10 @@ namespace SpaceAdventure
 
             }
 
-            public void generaEnemigos(int j)
+            public void generaEnemigos(int posicionY)
             {
                 visible = true;
-                rectangulo.Y = j;
+                rectangulo.Y = posicionY;
                 rectangulo.X = Game1.ancho;
             }
 
@@ -475,7 +475,7 @@ namespace SpaceAdventure
 
 
                 case 1:
-                    i = 0;
+                    puntuacionGuardada = 0;
                     tempEnemigos++;
                     jugador.Update(this);
                     foreach (SpriteEnemigo enemigo in enemigos)
@@ -485,8 +485,8 @@ namespace SpaceAdventure
                             if (enemigo.Visible() == false)
                             {
                                 Random random = new Random();
-                                int j = random.Next(0, 370);
-                                enemigo.generaEnemigos(j);
+                                int posicionY = random.Next(0, 370);
+                                enemigo.generaEnemigos(posicionY);
                                 break;
                             }
                         }
@@ -530,12 +530,12 @@ namespace SpaceAdventure
                         estado = 0;
                     break;
                 case 4:
-                    if (i == 0)
+                    if (puntuacionGuardada == 0)
                     {
                         vidas = 3;
                         SaveHighScore();
                     }
-                    i = 1;
+                    puntuacionGuardada = 1;
                     if (teclado.IsKeyDown(Keys.Escape))
                         Exit();
                     break;
