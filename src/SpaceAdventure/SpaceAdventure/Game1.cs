@@ -30,8 +30,7 @@ namespace SpaceAdventure
 
         public static void SaveHighScores(HighScoreData data, String filename)
         {
-            string filePath = Path.Combine(filename);
-            using (Stream stream = File.Open(filePath, FileMode.Create))
+            using (Stream stream = File.Open(filename, FileMode.Create))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData));
                 serializer.Serialize(stream, data);
@@ -41,8 +40,7 @@ namespace SpaceAdventure
         public static HighScoreData LoadHighScores(string filename)
         {
             HighScoreData data;
-            string filePath = Path.Combine(filename);
-            using (Stream stream = File.Open(filePath, FileMode.OpenOrCreate, FileAccess.Read))
+            using (Stream stream = File.Open(filename, FileMode.OpenOrCreate, FileAccess.Read))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoreData));
                 data = (HighScoreData)serializer.Deserialize(stream);
@@ -360,8 +358,8 @@ namespace SpaceAdventure
 
 
 
-            ancho = Convert.ToInt32(graphics.GraphicsDevice.Viewport.Width);
-            alto = Convert.ToInt32(graphics.GraphicsDevice.Viewport.Height);
+            ancho = graphics.GraphicsDevice.Viewport.Width;
+            alto = graphics.GraphicsDevice.Viewport.Height;
 
             menu_principal = new menuComponent(meteoro, this, 4, Color.Yellow, Color.Red, new Vector2(300, 150), Content.Load<SpriteFont>("fuentes/fuente"), 40);
             menu_principal.AddElement(0, "Nuevo Juego");
@@ -374,8 +372,7 @@ namespace SpaceAdventure
                 SpriteEnemigo enemigo = new SpriteEnemigo();
                 enemigos.Add(enemigo);
             }
-            string filePath = Path.Combine(HighScoresFilename);
-            if (!File.Exists(filePath))
+            if (!File.Exists(HighScoresFilename))
             {
                 HighScoreData data = new HighScoreData(5);
 
@@ -673,7 +670,7 @@ namespace SpaceAdventure
                         if (data.Score[i] > 0)
                         {
                             posicion.Y += 20;
-                            crear3D(fuente, data.PlayerName[i].ToString() + "  >>>  " + data.Score[i].ToString(), posicion, Color.Yellow);
+                            crear3D(fuente, data.PlayerName[i] + "  >>>  " + data.Score[i].ToString(), posicion, Color.Yellow);
                             
                         }
                     }
