@@ -638,7 +638,7 @@ namespace SpaceAdventure
                     spriteBatch.Draw(fondomenu, new Rectangle(0, 0, ancho, alto), Color.White);
                     crear3D(titulo, "SPACE ADVENTURE", PosicionTitulo, ColorTitulo);
                     int alturaTexto = 150;
-                    for (int i = 0; i < 9; i++)
+                    for (int i = 0; i < instrucciones.Length; i++)
                     {
                         spriteBatch.DrawString(fuente, instrucciones[i], new Vector2(10, alturaTexto), Color.Yellow);
                         alturaTexto += 30;
@@ -649,7 +649,7 @@ namespace SpaceAdventure
                     spriteBatch.Draw(fondomenu, new Rectangle(0, 0, ancho, alto), Color.White);
                     crear3D(titulo, "SPACE ADVENTURE", PosicionTitulo, ColorTitulo);
                     alturaTexto = 150;
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 0; i < creditos.Length; i++)
                     {
                         spriteBatch.DrawString(fuente, creditos[i], new Vector2(10, alturaTexto), Color.White);
                         alturaTexto += 30;
@@ -682,7 +682,7 @@ namespace SpaceAdventure
                     spriteBatch.Draw(fondomenu, new Rectangle(0, 0, ancho, alto), Color.White);
                     spriteBatch.DrawString(titulo, "SPACE ADVENTURE", PosicionTitulo, Color.Red);
                     int alturaTexto2 = 130;
-                    for (int i = 0; i < 6; i++)
+                    for (int i = 0; i < intro.Length; i++)
                     {
                         crear3D(fuente, intro[i], new Vector2(150, alturaTexto2), Color.White);
                         alturaTexto2 += 30;
